@@ -28,6 +28,8 @@ namespace D224
 
             m_main.StartPosition = FormStartPosition.CenterScreen;
             m_main.ShowDialog();
+            // 主窗体关闭后退出程序 (closing MainFrm ends the program)
+            Application.Exit();
         }
 
 

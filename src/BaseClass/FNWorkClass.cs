@@ -82,6 +82,7 @@ namespace D224.BaseClass
                     {
                         //调用线程队列资源管理事件
                         pool.JobStartedEvent(job.parameter);
+                        job.callback(job.parameter);
                         pool.JobFinishedEvent(job.parameter);
                     }
                     catch (Exception error)

@@ -3,9 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Diagnostics;
 using D224.BaseClass.Tool;
-using D224.BaseClass.Entity;
 using System.Management;
-using D224.ProcessManage.Packet;
 using System.Windows.Forms;
 namespace D224.BaseClass
 {

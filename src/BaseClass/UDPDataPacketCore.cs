@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using D224.ProcessManage.Packet;
 using D224.BaseClass.Tool;
 
 namespace D224.BaseClass

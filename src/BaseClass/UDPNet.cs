@@ -453,7 +453,7 @@ namespace D224.BaseClass
         /// <returns></returns>
         public string GetSocketResult()
         {
-            return MainFrm.m_SendSocketData;
+            return MainFrm.m_RevSocketResult;
         }
 
         /// <summary>

@@ -1,0 +1,25 @@
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using D224.BaseClass;
+using Xunit;
+
+namespace D224.Tests
+{
+    public class NetworkFactsTests
+    {
+        [Fact]
+        public void SubNetMaskAndGateway_AreThoseOfTheFirstUpIPv4Adapter()
+        {
+            IPInterfaceProperties adapter = NetworkInterface.GetAllNetworkInterfaces()
+                .Where(n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.OperationalStatus == OperationalStatus.Up)
+                .Select(n => n.GetIPProperties())
+                .First(p => p.UnicastAddresses.Any(a => a.Address.AddressFamily == AddressFamily.InterNetwork));
+            MyNetBase net = new MyNetBase();
+            Assert.Equal(adapter.UnicastAddresses.First(a => a.Address.AddressFamily == AddressFamily.InterNetwork).IPv4Mask.ToString(),
+                net.GetLocalSubNetMask());
+            Assert.Equal(adapter.GatewayAddresses.First(g => g.Address.AddressFamily == AddressFamily.InterNetwork).Address.ToString(),
+                net.GetDefaultGateway());
+        }
+    }
+}
