@@ -41,11 +41,11 @@ namespace D224
             int mylen = 0;
             string itemstring = "";
             ArrayList arraylist = new ArrayList();
-            for (int i = 0; i < Src.Length; i++)
+            for (int i = 0; i <= Src.Length; i++)
             {
-                if (mylen < len && (i == Src.Length))
+                if (i == Src.Length)
                 {
-                    for (int index = mylen; index <= len; index++)
+                    for (int index = mylen; index < len; index++)
                     {
                         itemstring += "0";
                     }
@@ -309,7 +309,7 @@ namespace D224
             StringBuilder sb = new StringBuilder();
             sb.Append(sid.ToString("X2"));
             sb.Append(code.ToString("X2"));
-            sb.Append(StartAddr.ToString("X2"));
+            sb.Append(StartAddr.ToString("X4"));
             // Example: 4 data bytes give a register count of "0002" and a byte count of "04".
             int regCount = data.Length / 2;
             sb.Append(regCount.ToString("X4"));

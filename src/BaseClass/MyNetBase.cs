@@ -784,8 +784,8 @@ namespace D224.BaseClass
                 }
                 else
                 {
-                    RecvBytes[4] = Convert.ToByte(strLen.Substring(0, (strLen.Length - 2)), 16);
-                    RecvBytes[5] = Convert.ToByte(strLen.Substring((strLen.Length - 2), 2), 16);
+                    RecvBytes[4] = Convert.ToByte(strTemp.Substring(0, (strTemp.Length - 2)), 16);
+                    RecvBytes[5] = Convert.ToByte(strTemp.Substring((strTemp.Length - 2), 2), 16);
                 }
                 for (int i = 0; i < contentBytes.Length; i++)
                 {
@@ -810,8 +810,8 @@ namespace D224.BaseClass
                 }
                 else
                 {
-                    RecvBytes[4] = Convert.ToByte(strLen.Substring(0, (strLen.Length - 2)), 16);
-                    RecvBytes[5] = Convert.ToByte(strLen.Substring((strLen.Length - 2), 2), 16);
+                    RecvBytes[4] = Convert.ToByte(strTemp.Substring(0, (strTemp.Length - 2)), 16);
+                    RecvBytes[5] = Convert.ToByte(strTemp.Substring((strTemp.Length - 2), 2), 16);
                 }
                 for (int i = 0; i < contentBytes.Length; i++)
                 {

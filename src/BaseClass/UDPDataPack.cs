@@ -47,6 +47,7 @@ namespace D224.BaseClass
         /// <summary>
         /// 备用的数据结构
         /// </summary>
+        [Serializable()]
         public class UdpPacket
         {
             public long sequence { get; set; }
