@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -51,13 +50,7 @@ namespace D224.BaseClass
                     lines.Add("[" + section + "]");
                     start = lines.Count - 1;
                 }
-                // 插到本节末尾 (at the end of the section)
-                int end = start + 1;
-                while (end < lines.Count && !lines[end].Trim().StartsWith("["))
-                {
-                    end++;
-                }
-                lines.Insert(end, key + "=" + value);
+                lines.Insert(start + 1, key + "=" + value);
             }
             File.WriteAllLines(path, lines.ToArray(), Encoding.Default);
         }
