@@ -497,9 +497,9 @@ namespace D224
         /// </param>
         public string IntToBin(int i, byte len = 8)
         {
-            // Zero always gives eight digits, whatever len is.
+            // Zero gives len zeros.
             if (i == 0)
-                return "00000000";
+                return new string('0', len);
             // Negative numbers give their 32-digit two's-complement form, and results longer than
             // len are not cut. Example: i = 5 with len 8 gives "00000101".
             string bin = Convert.ToString(i, 2);
@@ -925,6 +925,7 @@ namespace D224
         {
             float fl = 0;
             uint data = (uint)(bResponse[0] * 0x100 + bResponse[1] + 0x10000 * (bResponse[2] * 0x100 + bResponse[3]));
+            fl = BitConverter.ToSingle(BitConverter.GetBytes(data), 0);
             return fl;
         }
         #endregion

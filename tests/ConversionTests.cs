@@ -48,6 +48,7 @@ namespace D224.Tests
             Assert.Equal(1.0f, library.StringToFloat("3F800000"));
             Assert.Equal(0f, library.StringToFloat("3F80"));
             Assert.Equal(1.0f, library.ByteToFloat(new byte[] { 0x00, 0x00, 0x3F, 0x80 }));
+            Assert.Equal(-2.5f, library.BytetoFloatByPoint(new byte[] { 0x00, 0x00, 0xC0, 0x20 }));
             Assert.Equal(-2.5f, m_lib.ByteArrayToFloat(m_lib.FloatToByteArray(-2.5f)));
             Assert.Equal(8, m_lib.FloatToByteArray(1f).Length);
             Assert.Equal(3.25, m_lib.ByteArrayToDouble(m_lib.DoubleToByteArray(3.25)));
@@ -58,7 +59,7 @@ namespace D224.Tests
         {
             Assert.Equal("00000101", m_lib.IntToBin(5));
             Assert.Equal("0000000000000101", m_lib.IntToBin(5, 16));
-            Assert.Equal("00000000", m_lib.IntToBin(0, 16));
+            Assert.Equal("0000000000000000", m_lib.IntToBin(0, 16));
             Assert.Equal(5, m_lib.BinToInt("101"));
             Assert.Equal(0x04, m_lib.SetBit(0x00, 3, 1));
             Assert.Equal(0xFE, m_lib.SetBit(0xFF, 1, 0));

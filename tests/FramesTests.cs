@@ -56,6 +56,8 @@ namespace D224.Tests
         {
             Assert.Equal("88", m_net.GetPacketHex("230600010001882A", FuncCode.SendData, StartAddress.CMPPASSWORD));
             Assert.Equal("01", m_net.GetPacketHex("230600020001012A", FuncCode.SendData, StartAddress.CHANGEPASSWORD));
+            Assert.Equal("31323334353637383930", m_net.GetPacketHex("23060001000A31323334353637383930" + "2A", FuncCode.SendData, StartAddress.CMPPASSWORD));
+            Assert.Equal("31323334353637383930", m_net.GetPacketHex("23060002000A31323334353637383930" + "2A", FuncCode.SendData, StartAddress.CHANGEPASSWORD));
             Assert.Equal("", m_net.GetPacketHex("230600030001002A", FuncCode.SendData, StartAddress.RESET));
             Assert.Equal("", m_net.GetPacketHex("0600010001882A", FuncCode.SendData, StartAddress.CMPPASSWORD));
             Assert.Equal("06", m_net.GetPacketHex("2306002A", FuncCode.SendData, StartAddress.CMPPASSWORD));

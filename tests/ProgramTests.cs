@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using D224.BaseClass;
 using D224.Stubs;
 using Xunit;
 using Xunit.Abstractions;
@@ -126,31 +126,54 @@ namespace D224.Tests
             }
         }
 
-        /// <summary>The 0001 frame and reply check of LandFrm's OK, against the second device.</summary>
+        /// <summary>
+        /// Types the password into LandFrm and clicks OK; the message box it shows is read and
+        /// closed by its OK button from a timer's tick, as its user would.
+        /// </summary>
+        private static string LandOK(Form land, string password)
+        {
+            string shown = null;
+            RunningProgram.OnUi(() =>
+            {
+                System.Windows.Forms.Timer user = new System.Windows.Forms.Timer { Interval = 50 };
+                user.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                    if (box == null) return;
+                    user.Dispose();
+                    // Mono's message box draws its text; it hands it to screen readers as UIAMessage.
+                    shown = (string)box.GetType().GetProperty("UIAMessage", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box, null);
+                    box.Controls.OfType<Button>().Single().PerformClick();
+                };
+                user.Start();
+                RunningProgram.Find<TextBox>(land, "testLandPassword").Text = password;
+                RunningProgram.Find<Button>(land, "btnLandOK").PerformClick();
+            });
+            return shown;
+        }
+
         [Fact]
-        public void Login_RightPasswordIsAccepted_WrongOneIsAnswered88()
+        public void Login_SecondDevice_WrongPasswordIsRefused_RightOneLands()
         {
             DeviceStandIn devices = new DeviceStandIn(RunningProgram.Port, RunningProgram.Password, "127.0.0.2", "127.0.0.3");
             devices.Start();
             try
             {
-                Func<string, string> login = password =>
+                DataGridView grid = Search();
+                Form land = null;
+                RunningProgram.OnUi(() =>
                 {
-                    string reply = null;
-                    RunningProgram.OnUi(() =>
-                    {
-                        byte[] frame = MainFrm.m_UdpNetClient.SetPacketHexStringData(FuncCode.SendData, StartAddress.CMPPASSWORD, password, 0, 0);
-                        MainFrm.m_UdpNetClient.m_RcvByteResult = string.Empty;
-                        MainFrm.m_UdpNetClient.Send(frame, "127.0.0.3", RunningProgram.Port.ToString());
-                        MainFrm.SleepOnTime(10, 10, true);
-                        reply = MainFrm.m_UdpNetClient.GetPacketHex(MainFrm.m_UdpNetClient.m_RcvByteResult, FuncCode.SendData, StartAddress.CMPPASSWORD);
-                    });
-                    return reply;
-                };
-                Assert.Equal("88", login("654321"));
-                string accepted = login(RunningProgram.Password);
-                Assert.NotEqual("", accepted);
-                Assert.DoesNotContain("88", accepted);
+                    grid.CurrentCell = grid.Rows[1].Cells[0];
+                    RunningProgram.Find<Button>(BaseFrm.m_main, "btnLogin").PerformClick();
+                    land = Application.OpenForms["LandFrm"];
+                });
+                Assert.Equal("127.0.0.3:9426", MainFrm.strCurDevice);
+                Assert.Equal("密码错误！", LandOK(land, "654321"));
+                Assert.False(MainFrm.m_bSuccessLand);
+                Assert.True(land.Visible);
+                Assert.Equal("成功登陆！", LandOK(land, RunningProgram.Password));
+                Assert.True(MainFrm.m_bSuccessLand);
+                Assert.False(land.Visible);
             }
             finally
             {

@@ -37,6 +37,21 @@ namespace D224.Tests
         }
 
         [Fact]
+        public void Serialize_ReturnsTheWrittenBytes_AndAnExactMultipleOfTheChunkReassembles()
+        {
+            UDPDataPack.Msg message = new UDPDataPack.Msg("cmd", "127.0.0.5", "exact", "host");
+            byte[] bytes = SerializationUnit.SerializeObject(message);
+            // BinaryFormatter closes its stream with the MessageEnd record, 0x0B: nothing may follow it.
+            Assert.Equal(0x0B, bytes[bytes.Length - 1]);
+
+            UDPDataPack.UdpPacket[] packets = UDPDataPack.UdpPacketSplitter.Split(1, bytes, bytes.Length, "127.0.0.5", 9428).ToArray();
+            Assert.Equal(0, packets[0].remainder);
+            UDPDataPack.RecDataList list = new UDPDataPack.RecDataList(packets[0]);
+            list.addPacket(packets[0]);
+            Assert.Equal("exact", list.show().msg);
+        }
+
+        [Fact]
         public void Split_OfNoData_Throws()
         {
             Assert.Throws<ArgumentNullException>(() => UDPDataPack.UdpPacketSplitter.Split(1, null, 10, "127.0.0.5", 1));

@@ -504,7 +504,7 @@ namespace D224.BaseClass
                 }
                 else if (code==FuncCode.SendData && strAdress=="0001")
                 {
-                    int pLength = HexStringToInt(strAdressData);        //实际返回的数据包长度
+                    int pLength = HexStringToInt1(strAdressData);        //实际返回的数据包长度
                     strData = strHexString.Substring(12, endIndex - 12);  //得到数据
                 
                     strHexString = string.Empty;
@@ -519,7 +519,7 @@ namespace D224.BaseClass
                 }
                 else if (code == FuncCode.SendData && strAdress == "0002")
                 {
-                    int pLength = HexStringToInt(strAdressData);        //实际返回的数据包长度
+                    int pLength = HexStringToInt1(strAdressData);        //实际返回的数据包长度
                     strData = strHexString.Substring(12, endIndex - 12);  //得到数据
 
                     strHexString = string.Empty;

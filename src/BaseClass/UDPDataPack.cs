@@ -233,7 +233,7 @@ namespace D224.BaseClass
                 this.remainder = udp.remainder;
                 if (DataBuffer == null)
                 {
-                    DataBuffer = new byte[dataLength * (total - 1) + remainder];
+                    DataBuffer = new byte[dataLength * (total - 1) + (remainder > 0 ? remainder : dataLength)];
                 }
             }
 
@@ -245,7 +245,7 @@ namespace D224.BaseClass
                 this.remainder = remainder;
                 if (DataBuffer == null)
                 {
-                    DataBuffer = new byte[dataLength * (this.total - 1) + this.remainder];
+                    DataBuffer = new byte[dataLength * (this.total - 1) + (this.remainder > 0 ? this.remainder : dataLength)];
                 }
             }
 

@@ -679,7 +679,7 @@ namespace D224.BaseClass.Tool
                 new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             formatter.Serialize(ms, obj);
             ms.Position = 0;
-            byte[] bytes = ms.GetBuffer();
+            byte[] bytes = ms.ToArray();
             ms.Read(bytes, 0, bytes.Length);
             ms.Close();
             return bytes;
