@@ -47,6 +47,7 @@ namespace D224
             }
 
             this.Hide();
+            base.Dispose(disposing);
         }
 
 

@@ -217,8 +217,12 @@ namespace D224.Tests
         {
             Assert.True(BaseFrm.m_main.Visible);
             Assert.Equal(FormStartPosition.CenterScreen, BaseFrm.m_main.StartPosition);
+            Form baseFrm = null;
+            RunningProgram.OnUi(() => baseFrm = Application.OpenForms["BaseFrm"]);
+            Assert.False(baseFrm.Visible);
             RunningProgram.OnUi(BaseFrm.m_main.Close);
             Assert.True(m_program.Ui.Join(10000));
+            Assert.True(baseFrm.IsDisposed);
         }
     }
 }
