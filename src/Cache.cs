@@ -400,7 +400,7 @@ namespace D224
 
         public readonly int USED = (int)-1;
         public readonly int MinBool = (int)64;
-        public readonly int MaxBool = (int)128;
+        public readonly int MaxBool = (int)127;
         public readonly int LenBool = (int)64;
         public int MinWord = (int)20000;
         public int MaxWord = (int)20127;

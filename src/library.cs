@@ -190,14 +190,20 @@ namespace D224
             }
             //分配结构体大小的内存空间
             IntPtr structPtr = Marshal.AllocHGlobal(size);
-            //将byte数组拷到分配好的内存空间
-            Marshal.Copy(bytes, 0, structPtr, size);
-            //将内存空间转换为目标结构体
-            object obj = Marshal.PtrToStructure(structPtr, type);
-            //释放内存空间
-            Marshal.FreeHGlobal(structPtr);
-            //返回结构体
-            return obj;
+            try
+            {
+                //将byte数组拷到分配好的内存空间
+                Marshal.Copy(bytes, 0, structPtr, size);
+                //将内存空间转换为目标结构体
+                object obj = Marshal.PtrToStructure(structPtr, type);
+                //返回结构体
+                return obj;
+            }
+            finally
+            {
+                //释放内存空间
+                Marshal.FreeHGlobal(structPtr);
+            }
         }
 
         /// <summary>
@@ -338,7 +344,7 @@ namespace D224
             sb.Append(sid.ToString("X2"));
             sb.Append(code.ToString("X2"));
             sb.Append(StartAddr.ToString("X4"));
-            int data_Length = RegCount / 2;
+            int data_Length = RegCount;
             sb.Append(data_Length.ToString("X4"));
             byte[] tmp = IntStrToHexByte(sb.ToString());
             string crc = ByteArrayToCRC16(tmp);
@@ -940,7 +946,7 @@ namespace D224
             int regSeq = 0;
             Cache myc = Cache.Instance("S175-RTU");
             // The first matching range wins. A value in no range returns 0.
-            if (value >= myc.MinBool && value < myc.MaxBool)
+            if (value >= myc.MinBool && value <= myc.MaxBool)
             {
                 regSeq = myc.TypeBool[myc.GetArraySuffix(myc.DiffBool, value)];
             }

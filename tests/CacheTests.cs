@@ -54,7 +54,7 @@ namespace D224.Tests
         [Fact]
         public void LibraryRegisterHelpers()
         {
-            Assert.Equal(new[] { 6, 64, 193, 257, 0 }, new[] { 70, 20000, 20130, 20260, 5 }.Select(m_lib.WriteRegSeq));
+            Assert.Equal(new[] { 6, 63, 64, 193, 257, 0 }, new[] { 70, 127, 20000, 20130, 20260, 5 }.Select(m_lib.WriteRegSeq));
             Assert.Equal(new[] { 70, 20000, 20130, 20260, 0 }, new[] { 6, 64, 193, 257, 400 }.Select(m_lib.ReadRegSeq));
             Assert.Equal("32位数据", m_lib.GetDataTypeByRegSeq(20130));
             Assert.Equal("", m_lib.GetDataTypeByRegSeq(5));

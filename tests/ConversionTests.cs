@@ -27,6 +27,7 @@ namespace D224.Tests
             Assert.Equal("AB", EncodingTool.hex2str("41 42"));
             Assert.Throws<Exception>(() => EncodingTool.hex2str("4G"));
             Assert.Equal("AB", EncodingTool.HexToAscii("4142"));
+            Assert.Equal("中", EncodingTool.HexstrToAscii("2D 4E", System.Text.Encoding.Unicode));
             Assert.True(EncodingTool.IsHexadecimal("0aF9"));
             Assert.False(EncodingTool.IsHexadecimal("0a F9"));
             Assert.Equal(new byte[] { 0x61, 0x62, 0, 0 }, m_lib.Append("ab", 4));
@@ -71,6 +72,14 @@ namespace D224.Tests
         {
             Assert.Equal("192.168.1.10", m_tool.Int32ToIP(0xC0A8010A));
             Assert.Equal(0xC0A8010Au, m_tool.IPToUInt32("192.168.1.10"));
+        }
+
+        [Fact]
+        public void IsNumberic_PastIntIsNoNumber()
+        {
+            int number;
+            Assert.False(m_tool.isNumberic("12345678901", out number));
+            Assert.Equal(-1, number);
         }
 
         [Fact]

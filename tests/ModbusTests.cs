@@ -37,7 +37,7 @@ namespace D224.Tests
             Assert.True(m_lib.CheckCrc16(write));
 
             byte[] read = m_lib.ReadMultiRegisterEx(0x40, 4);
-            Assert.StartsWith("010300400002", EncodingTool.ToHexString1(read));
+            Assert.StartsWith("010300400004", EncodingTool.ToHexString1(read));
             Assert.True(m_lib.CheckCrc16(read));
 
             Assert.Equal("1000000010000100", EncodingTool.ToHexString1(m_lib.FlashProtocol(0x10, 0x1000, 256)));

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.Serialization;
 using D224.BaseClass;
 using D224.BaseClass.Tool;
 using Xunit;
@@ -34,6 +35,9 @@ namespace D224.Tests
             Assert.Equal(message.msg, back.msg);
             Assert.Equal("127.0.0.5", back.destinationIP);
             Assert.Equal(9428, received[0].remoteip.Port);
+
+            // Only a message's own types are read back from received bytes.
+            Assert.Throws<SerializationException>(() => SerializationUnit.DeserializeObject(SerializationUnit.SerializeObject(new Version(1, 0))));
         }
 
         [Fact]

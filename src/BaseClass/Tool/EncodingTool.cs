@@ -180,12 +180,12 @@ namespace D224.BaseClass.Tool
             byte[] vBytes = new byte[hs.Length / 2];
             for (int i = 0; i < hs.Length; i += 2)
             {
-                // An invalid pair becomes a 0 byte; the bytes are then decoded with
-                // Encoding.Default, so "41 42" gives "AB".
+                // An invalid pair becomes a 0 byte; the bytes are then decoded with encode, so
+                // "41 42" gives "AB".
                 if (!byte.TryParse(hs.Substring(i, 2), System.Globalization.NumberStyles.HexNumber, null, out vBytes[i / 2]))
                     vBytes[i / 2] = 0;
             }
-            hs = System.Text.Encoding.Default.GetString(vBytes);
+            hs = encode.GetString(vBytes);
 
             return hs;
 
@@ -541,16 +541,19 @@ namespace D224.BaseClass.Tool
             {
                 return null;
             }
+            IntPtr vPtr = Marshal.AllocHGlobal(size);
             try
             {
-                IntPtr vPtr = Marshal.AllocHGlobal(size);
                 Marshal.Copy(bytes, 0, vPtr, size);
                 vResult = Marshal.PtrToStructure(vPtr, type);
-                Marshal.FreeHGlobal(vPtr);
             }
             catch (Exception e)
             {
                 return vResult;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(vPtr);
             }
             return vResult;
         }
@@ -648,8 +651,10 @@ namespace D224.BaseClass.Tool
             Regex rex = new System.Text.RegularExpressions.Regex(@"^\d+$");
             // result stays -1 whenever the method returns false.
             result = -1;
-            if (rex.IsMatch(message)){
-                result = int.Parse(message);
+            // \d also matches other scripts' digits; int.TryParse refuses those and values past int.
+            int value;
+            if (rex.IsMatch(message) && int.TryParse(message, out value)){
+                result = value;
                 return true;
             }
             else
@@ -699,9 +704,30 @@ namespace D224.BaseClass.Tool
             ms.Position = 0;
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter =
                 new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            // 只还原消息的类型，其它类型抛出 SerializationException (only a message's types are built)
+            formatter.Binder = new MessageBinder();
             obj = formatter.Deserialize(ms);
             ms.Close();
             return obj;
+        }
+
+        /// <summary>
+        /// 消息里的类型 (the types that a message holds: UdpPacket, Msg and the address in them)
+        /// </summary>
+        private class MessageBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            private static readonly Type[] m_Types = { typeof(UDPDataPack.UdpPacket), typeof(UDPDataPack.Msg),
+                typeof(System.Net.IPEndPoint), typeof(System.Net.IPAddress), typeof(System.Net.Sockets.AddressFamily) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                foreach (Type type in m_Types)
+                {
+                    if (type.FullName == typeName && type.Assembly.GetName().Name == new System.Reflection.AssemblyName(assemblyName).Name)
+                        return type;
+                }
+                throw new System.Runtime.Serialization.SerializationException(typeName);
+            }
         }
 
         /// <summary>
