@@ -150,7 +150,7 @@ namespace D224
             DictCOMInfo.Clear();
             dgvDevice.Rows.Clear();
             m_IsAutoSearch = true;
-            m_UdpNetClient.SetSendPoint();
+            m_UdpNetClient.SetSendPoint(m_UdpNetClient.m_IpSendPoint, Convert.ToInt32(m_UdpNetClient.m_IpPort));
             m_UdpNetClient.Send(StartAddress.BOARDCAST);
             SleepOnTime(100, 10, true);
             m_IsAutoSearch = false;

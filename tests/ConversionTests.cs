@@ -20,6 +20,7 @@ namespace D224.Tests
             Assert.Null(EncodingTool.strToToHexByte(" "));
             Assert.Equal(new byte[] { 0x0A, 0x0B }, MyMath.StrToByte("0A0B1"));
             Assert.Equal(new byte[] { 0x01, 0x02 }, PacketParsing.HexStringToByte("01 02 "));
+            Assert.Equal(new byte[] { 0x01, 0x02 }, PacketParsing.HexStringToByte("01 02"));
             Assert.Equal("AE00CF", PacketParsing.ToHexString(new byte[] { 0xAE, 0x00, 0xCF }));
             Assert.Equal("0A FF ", EncodingTool.ToHexString2(new byte[] { 0x0A, 0xFF }));
             Assert.Equal("63626A", EncodingTool.HexToStr("63 62 6a"));

@@ -57,6 +57,7 @@ namespace D224.Tests
             Assert.Equal("88", m_net.GetPacketHex("230600010001882A", FuncCode.SendData, StartAddress.CMPPASSWORD));
             Assert.Equal("01", m_net.GetPacketHex("230600020001012A", FuncCode.SendData, StartAddress.CHANGEPASSWORD));
             Assert.Equal("31323334353637383930", m_net.GetPacketHex("23060001000A31323334353637383930" + "2A", FuncCode.SendData, StartAddress.CMPPASSWORD));
+            Assert.Equal("2A01", m_net.GetPacketHex("230600010002" + "2A01" + "2A", FuncCode.SendData, StartAddress.CMPPASSWORD));
             Assert.Equal("31323334353637383930", m_net.GetPacketHex("23060002000A31323334353637383930" + "2A", FuncCode.SendData, StartAddress.CHANGEPASSWORD));
             Assert.Equal("", m_net.GetPacketHex("230600030001002A", FuncCode.SendData, StartAddress.RESET));
             Assert.Equal("", m_net.GetPacketHex("0600010001882A", FuncCode.SendData, StartAddress.CMPPASSWORD));
@@ -84,9 +85,10 @@ namespace D224.Tests
                 Func<string> next = () => EncodingTool.ToHexString1(receiver.Receive(ref from));
                 try
                 {
-                    net.m_IpSendPoint = "127.0.0.4";
-                    net.m_IpPort = "9427";
-                    net.SetSendPoint();
+                    // The send point is the one given, not the stored address and port.
+                    net.m_IpSendPoint = "127.0.0.6";
+                    net.m_IpPort = "9429";
+                    net.SetSendPoint("127.0.0.4", 9427);
                     Assert.True(net.Send("search"));
                     Assert.Equal("2306000001900000" + "2A", next());
                     Assert.False(net.Send("  "));
@@ -95,6 +97,10 @@ namespace D224.Tests
                     {
                         Assert.Equal("2306000001900000" + "2A", next());
                     }
+                    Assert.True(net.batching("short"));
+                    Assert.Equal("2306000001900000" + "2A", next());
+                    Assert.True(net.Send(new byte[] { 1, 2 }, new IPEndPoint(IPAddress.Parse("127.0.0.4"), 9427), 1));
+                    Assert.Equal("0102", next());
                     Assert.True(net.Send(new byte[] { 1, 2 }, "127.0.0.4", "9427"));
                     Assert.Equal("0102", next());
                     Assert.True(net.Send("AB", "127.0.0.4", "9427"));
@@ -107,6 +113,31 @@ namespace D224.Tests
                     net.m_IpSendPoint = address;
                     net.m_IpPort = port;
                 }
+            }
+        }
+
+        [Fact]
+        public void Connect_ToTheGivenPort_SendsStillGo_AndAfterDisConnectANewClientIsBuilt()
+        {
+            MyNetBase net = new MyNetBase(NetStyleWork.UDP);
+            IPEndPoint device = new IPEndPoint(IPAddress.Parse("127.0.0.4"), 9427);
+            using (UdpClient receiver = new UdpClient(device))
+            {
+                receiver.Client.ReceiveTimeout = 2000;
+                IPEndPoint from = null;
+                try
+                {
+                    Assert.True(net.Connect("127.0.0.4", "9427"));
+                    Assert.Equal(device, MyNetBase.m_UdpBaseClient.Client.RemoteEndPoint);
+                    net.Send(new byte[] { 1 }, device);
+                    Assert.Equal(new byte[] { 1 }, receiver.Receive(ref from));
+                }
+                finally
+                {
+                    net.DisConnect();
+                }
+                new MyNetBase(NetStyleWork.UDP).Send(new byte[] { 2 }, device);
+                Assert.Equal(new byte[] { 2 }, receiver.Receive(ref from));
             }
         }
     }

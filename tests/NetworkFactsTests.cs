@@ -21,5 +21,14 @@ namespace D224.Tests
             Assert.Equal(adapter.GatewayAddresses.First(g => g.Address.AddressFamily == AddressFamily.InterNetwork).Address.ToString(),
                 net.GetDefaultGateway());
         }
+
+        [Fact]
+        public void IsIpaddress_WantsFourNumbersUpTo255()
+        {
+            MyNetBase net = new MyNetBase();
+            Assert.True(net.IsIpaddress("127.0.0.1"));
+            Assert.False(net.IsIpaddress("127.0.0.256"));
+            Assert.False(net.IsIpaddress("1..2.3"));
+        }
     }
 }

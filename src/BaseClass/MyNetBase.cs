@@ -180,11 +180,10 @@ namespace D224.BaseClass
             }
             try
             {
-                IPEndPoint ipoint = new IPEndPoint(IPAddress.Parse(ipPoint), Convert.ToInt32(IpPort));
-                // After Connect the shared client has a default remote host. UdpClient then throws
-                // InvalidOperationException for any Send that passes an explicit endpoint, as Send
-                // and SendProperData do.
-                m_UdpBaseClient.Connect(ipoint);
+                IPEndPoint ipoint = new IPEndPoint(IPAddress.Parse(ipPoint), Convert.ToInt32(ipPort));
+                // The socket itself is connected, so it takes only this device's datagrams, and Send
+                // and SendProperData still pass their endpoints through the shared client.
+                m_UdpBaseClient.Client.Connect(ipoint);
             }
             catch
             {
@@ -199,6 +198,7 @@ namespace D224.BaseClass
                 return;
             }
             m_UdpBaseClient.Close();
+            m_UdpBaseClient = null;
         }
         /// <summary>
         /// Socket关闭方法
@@ -211,8 +211,10 @@ namespace D224.BaseClass
             }
             try
             {
-                // Errors while closing are ignored. Subclasses may override Close.
+                // Errors while closing are ignored. Subclasses may override Close. The next UDP
+                // instance builds a new client.
                 m_UdpBaseClient.Close();
+                m_UdpBaseClient = null;
             }
             catch (Exception)
             {
@@ -329,15 +331,15 @@ namespace D224.BaseClass
         /// <param name="ipaddress">ip地址</param>
         public bool IsIpaddress(string ipaddress)
         {
-            // Returns false for a part count other than four or for a value outside 0–255. A
-            // non-numeric or empty part, as in "1..2.3", throws FormatException instead of
-            // returning false.
+            // Returns false for a part count other than four, for a non-numeric or empty part, as
+            // in "1..2.3", or for a value outside 0–255.
             string[] IpNum = ipaddress.Split('.');
             if (IpNum.Length != 4)
                 return false;
+            int value;
             foreach (string num in IpNum) //转一下类型
             {
-                if (Convert.ToInt32(num) < 0 || Convert.ToInt32(num) > 255)
+                if (!int.TryParse(num, out value) || value < 0 || value > 255)
                     return false;
             }
             return true;
@@ -378,9 +380,9 @@ namespace D224.BaseClass
             ManagementObjectCollection objCol = mgmt.GetInstances();
             foreach (ManagementObject obj in objCol)
             {
-                // Unlike the mask lookup, the first IP-enabled adapter decides here. The result is
-                // empty when no adapter is IP-enabled.
-                if (Convert.ToBoolean(obj["ipEnabled"]) == true)
+                // Unlike the mask lookup, the first IP-enabled adapter with a gateway decides here.
+                // The result is empty when there is none.
+                if (Convert.ToBoolean(obj["ipEnabled"]) == true && obj["DefaultIPGateway"] != null)
                 {
                     DefaultGateway = (obj["DefaultIPGateway"] as string[])[0];
                     break;
@@ -405,8 +407,8 @@ namespace D224.BaseClass
             string strData = string.Empty;           //数据
 
 
-            // "23" and "2A" are searched as plain text, so the first match anywhere wins. That
-            // includes a match inside the data digits or one straddling two bytes.
+            // "23" and "2A" are searched as plain text: the first "23" starts the frame and the
+            // last "2A" ends it, so a "2A" inside the data digits does not cut it short.
             if (!strHexString.Contains(strStart))
             {return string.Empty;}
             // Replies shorter than 12 characters return only digits 2–3, the function code. A
@@ -419,8 +421,8 @@ namespace D224.BaseClass
             try
             {
                 int startIndex = strHexString.IndexOf(strStart);
-                int endIndex = strHexString.IndexOf(strEnd);
-                strHexString = strHexString.Substring(startIndex, (endIndex - startIndex)+2);
+                int endIndex = strHexString.LastIndexOf(strEnd) - startIndex;
+                strHexString = strHexString.Substring(startIndex, endIndex + 2);
                 strFunc = strHexString.Substring(2, 2);
                 strAdress = strHexString.Substring(4, 4);
                 strAdressData = strHexString.Substring(8, 4);

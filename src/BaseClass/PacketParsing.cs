@@ -75,10 +75,10 @@ namespace D224.BaseClass
         public static byte[] HexStringToByte(string InString)
         {
             string[] ByteStrings;
-            ByteStrings =Regex.Split(InString," ");
+            ByteStrings =InString.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             Byte[] ByteOut;
-            ByteOut =new Byte[ByteStrings.Length - 1];
-               for ( int i = 0; i < ByteStrings.Length - 1; i++)
+            ByteOut =new Byte[ByteStrings.Length];
+               for ( int i = 0; i < ByteStrings.Length; i++)
                {
                    ByteOut[i] = System.Convert.ToByte(("0x" + ByteStrings[i]), 16);
                }

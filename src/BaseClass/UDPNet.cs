@@ -147,10 +147,9 @@ namespace D224.BaseClass
         /// </summary>
         public void SetSendPoint(string m_sAddress = "192.168.1.255", int m_nPort = 9425)
         {
-            // Both endpoints use the same port; IPAddress.Parse and Convert.ToInt32 throw on
-            // malformed values.
-            m_SendPoint = new IPEndPoint(IPAddress.Parse(m_IpSendPoint), Convert.ToInt32(m_IpPort));
-            m_RevPoint = new IPEndPoint(IPAddress.Parse(m_IpRevPoint), Convert.ToInt32(m_IpPort));
+            // Both endpoints use the same port; IPAddress.Parse throws on a malformed address.
+            m_SendPoint = new IPEndPoint(IPAddress.Parse(m_sAddress), m_nPort);
+            m_RevPoint = new IPEndPoint(IPAddress.Parse(m_IpRevPoint), m_nPort);
         }
 
         /// <summary>
@@ -179,6 +178,7 @@ namespace D224.BaseClass
             catch (SocketException e)
             {
                 MessageBox.Show(e.ToString());
+                return false;
             }
             catch (Exception ee)
             {
@@ -207,12 +207,10 @@ namespace D224.BaseClass
                 return false;
             }
 
-            //新的udp
-            buf = MainFrm.m_UdpNetClient.SetPacketHexStringData(FuncCode.SendData, "0000", "123456", 0, 0);
             ////发送底层使用新的udp发送
             try
             {
-                m_MySendNet.Send(buf, m_SendPoint);
+                m_MySendNet.Send(buf, point);
                 buf = null;
             }
             catch (Exception e)
@@ -300,6 +298,11 @@ namespace D224.BaseClass
             int totalLogth = strSendData.Length / byteNum;
             int nLeftBytes = strSendData.Length % byteNum;
             string strFrame = string.Empty;
+            // Text shorter than one frame goes out as the one frame.
+            if (totalLogth == 0)
+            {
+                return Send(strSendData);
+            }
 
             for (int i = 0; i < totalLogth; i++)
             {
@@ -418,7 +421,7 @@ namespace D224.BaseClass
                         // The key is address:port; a device is added once, never for the local
                         // host's own broadcasts, and only while automatic search is on.
                         if (!MainFrm.DictCOMInfo.ContainsKey(strIpStr) &&
-                            !strIpStr.Contains(strHostIp) && MainFrm.m_IsAutoSearch)
+                            point.Address.ToString() != strHostIp && MainFrm.m_IsAutoSearch)
                         {
                             GetPacketHex(m_RcvByteResult, FuncCode.SendData, "0000");
 
@@ -466,7 +469,10 @@ namespace D224.BaseClass
             if (MyNetBase.m_UdpBaseClient != null)
             {
                 MyNetBase.m_UdpBaseClient.Close();
+                MyNetBase.m_UdpBaseClient = null;
             }
+            // 结束接收线程 (the receive thread ends)
+            m_IsSocketRev = false;
         }
 
         /// <summary>
@@ -475,7 +481,7 @@ namespace D224.BaseClass
         public void GetAllIPs()
         {
             string hostname = Dns.GetHostName();
-            string localIP = Dns.GetHostEntry(hostname).AddressList[0].ToString();
+            string localIP = Dns.GetHostEntry(hostname).AddressList.First(ip => ip.AddressFamily == AddressFamily.InterNetwork).ToString();
             string IpSub = localIP.Remove(localIP.LastIndexOf('.'));
             for (int i = 1; i <= 255; i++)
             {
@@ -496,6 +502,7 @@ namespace D224.BaseClass
         /// <param name="e"></param>
         private void _myPing_PingCompleted(object sender, PingCompletedEventArgs e)
         {
+            ((Ping)sender).Dispose();
             if (e.Reply.Status == IPStatus.Success)
             {
             }
