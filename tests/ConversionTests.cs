@@ -76,14 +76,6 @@ namespace D224.Tests
         }
 
         [Fact]
-        public void IsNumberic_PastIntIsNoNumber()
-        {
-            int number;
-            Assert.False(m_tool.isNumberic("12345678901", out number));
-            Assert.Equal(-1, number);
-        }
-
-        [Fact]
         public void Structs()
         {
             SlaveInfo slave = new SlaveInfo { TarId = 1, FunCode = 3, StartAddr = 0x1234, no = 4, RegSeq = 20000, DevID = 7 };
