@@ -353,16 +353,21 @@ namespace D224.BaseClass
         {
             string SubNetMask = "";
 
-            ManagementClass mgmt = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            ManagementObjectCollection objCol = mgmt.GetInstances();
-            foreach (ManagementObject obj in objCol)
+            using (ManagementClass mgmt = new ManagementClass("Win32_NetworkAdapterConfiguration"))
+            using (ManagementObjectCollection objCol = mgmt.GetInstances())
             {
-                // There is no break, so the last IP-enabled adapter decides, and IPSubnet[0] is
-                // the mask of its first address. The result is empty when no adapter is
-                // IP-enabled.
-                if (Convert.ToBoolean(obj["ipEnabled"]) == true)
+                foreach (ManagementObject obj in objCol)
                 {
-                    SubNetMask = (obj["IPSubnet"] as string[])[0];
+                    using (obj)
+                    {
+                        // There is no break, so the last IP-enabled adapter decides, and IPSubnet[0] is
+                        // the mask of its first address. The result is empty when no adapter is
+                        // IP-enabled.
+                        if (Convert.ToBoolean(obj["ipEnabled"]) == true)
+                        {
+                            SubNetMask = (obj["IPSubnet"] as string[])[0];
+                        }
+                    }
                 }
             }
             return SubNetMask;
@@ -376,16 +381,21 @@ namespace D224.BaseClass
         {
             string DefaultGateway = "";
 
-            ManagementClass mgmt = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            ManagementObjectCollection objCol = mgmt.GetInstances();
-            foreach (ManagementObject obj in objCol)
+            using (ManagementClass mgmt = new ManagementClass("Win32_NetworkAdapterConfiguration"))
+            using (ManagementObjectCollection objCol = mgmt.GetInstances())
             {
-                // Unlike the mask lookup, the first IP-enabled adapter with a gateway decides here.
-                // The result is empty when there is none.
-                if (Convert.ToBoolean(obj["ipEnabled"]) == true && obj["DefaultIPGateway"] != null)
+                foreach (ManagementObject obj in objCol)
                 {
-                    DefaultGateway = (obj["DefaultIPGateway"] as string[])[0];
-                    break;
+                    using (obj)
+                    {
+                        // Unlike the mask lookup, the first IP-enabled adapter with a gateway decides here.
+                        // The result is empty when there is none.
+                        if (Convert.ToBoolean(obj["ipEnabled"]) == true && obj["DefaultIPGateway"] != null)
+                        {
+                            DefaultGateway = (obj["DefaultIPGateway"] as string[])[0];
+                            break;
+                        }
+                    }
                 }
             }
             return DefaultGateway;

@@ -10,7 +10,7 @@ using System.Net.Sockets;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         public ManagementClass(string path)
         {
@@ -25,9 +25,16 @@ namespace System.Management
                 .Where(n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
                 .Select(n => new ManagementObject(n)).ToList());
         }
+
+        /// <summary>
+        /// WMI's objects release COM resources here; this stand-in holds none.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> m_objects;
 
@@ -40,15 +47,23 @@ namespace System.Management
         {
             return m_objects.GetEnumerator();
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         private readonly NetworkInterface m_adapter;
 
         internal ManagementObject(NetworkInterface adapter)
         {
             m_adapter = adapter;
+        }
+
+        public void Dispose()
+        {
         }
 
         /// <summary>
