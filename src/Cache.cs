@@ -110,19 +110,19 @@ namespace D224
                     Main.ArrReg[i].LowLim = new byte[8];
                     if (i < Main.LenBool)
                     {
-                        Main.ArrReg[i].DataType = 0;
+                        Main.ArrReg[i].DataType = (byte)DATATYPE.DATA_BOOL;
                     }
                     else if (i < (Main.LenBool + Main.LenWord))
                     {
-                        Main.ArrReg[i].DataType = 1;
+                        Main.ArrReg[i].DataType = (byte)DATATYPE.DATA_SIGNED_AB;
                     }
                     else if (i < (Main.LenBool + Main.LenWord + Main.LenInt))
                     {
-                        Main.ArrReg[i].DataType = 5;
+                        Main.ArrReg[i].DataType = (byte)DATATYPE.DATA_LONG_ABCD;
                     }
                     else if (i < (Main.LenBool + Main.LenWord + Main.LenInt + Main.LenDouble))
                     {
-                        Main.ArrReg[i].DataType = 17;
+                        Main.ArrReg[i].DataType = (byte)DATATYPE.DATA_DOUBLE_ABCDEFGH;
                     }
                     Main.ArrReg[i].attrib = 0;
                     Main.ArrReg[i].RegAddr = 0;
@@ -242,19 +242,19 @@ namespace D224
                     Main.ArrReg[index].LowLim = new byte[8];
                     if (index < LenBool)
                     {
-                        Main.ArrReg[index].DataType = 0;
+                        Main.ArrReg[index].DataType = (byte)DATATYPE.DATA_BOOL;
                     }
                     else if (index < LenBool + LenWord)
                     {
-                        Main.ArrReg[index].DataType = 1;
+                        Main.ArrReg[index].DataType = (byte)DATATYPE.DATA_SIGNED_AB;
                     }
                     else if (index < LenBool + LenWord + LenInt)
                     {
-                        Main.ArrReg[index].DataType = 5;
+                        Main.ArrReg[index].DataType = (byte)DATATYPE.DATA_LONG_ABCD;
                     }
                     else if (index < LenBool + LenWord + LenInt + LenDouble)
                     {
-                        Main.ArrReg[index].DataType = 17;
+                        Main.ArrReg[index].DataType = (byte)DATATYPE.DATA_DOUBLE_ABCDEFGH;
                     }
                     Main.ArrReg[index].attrib = 0;
                     Main.ArrReg[index].RegAddr = 0;
@@ -321,19 +321,19 @@ namespace D224
                 info[index].LowLim = new byte[8];
                 if (index < LenBool)
                 {
-                    info[index].DataType = 0;
+                    info[index].DataType = (byte)DATATYPE.DATA_BOOL;
                 }
                 else if (index < LenBool + LenWord)
                 {
-                    info[index].DataType = 1;
+                    info[index].DataType = (byte)DATATYPE.DATA_SIGNED_AB;
                 }
                 else if (index < LenBool + LenWord + LenInt)
                 {
-                    info[index].DataType = 5;
+                    info[index].DataType = (byte)DATATYPE.DATA_LONG_ABCD;
                 }
                 else if (index < LenBool + LenWord + LenInt + LenDouble)
                 {
-                    info[index].DataType = 17;
+                    info[index].DataType = (byte)DATATYPE.DATA_DOUBLE_ABCDEFGH;
                 }
                 info[index].attrib = 0;
                 info[index].RegAddr = 0;
@@ -398,19 +398,19 @@ namespace D224
             return pos;
         }
 
-        public readonly int USED = (int)-1;
-        public readonly int MinBool = (int)64;
-        public readonly int MaxBool = (int)127;
-        public readonly int LenBool = (int)64;
-        public int MinWord = (int)20000;
-        public int MaxWord = (int)20127;
-        public int LenWord = (int)128;
-        public int MinInt = (int)20128;
-        public int MaxInt = (int)20255;
-        public int LenInt = (int)64;
-        public readonly int MinDouble = (int)20256;
-        public readonly int MaxDouble = (int)20511;
-        public readonly int LenDouble = (int)64;
+        public readonly int USED = -1;
+        public readonly int MinBool = 64;
+        public readonly int MaxBool = 127;
+        public readonly int LenBool = 64;
+        public int MinWord = 20000;
+        public int MaxWord = 20127;
+        public int LenWord = 128;
+        public int MinInt = 20128;
+        public int MaxInt = 20255;
+        public int LenInt = 64;
+        public readonly int MinDouble = 20256;
+        public readonly int MaxDouble = 20511;
+        public readonly int LenDouble = 64;
 
         public string[] CONST_ArrayDataType = new String[]{
             "布尔",
