@@ -344,8 +344,7 @@ namespace D224
             sb.Append(sid.ToString("X2"));
             sb.Append(code.ToString("X2"));
             sb.Append(StartAddr.ToString("X4"));
-            int data_Length = RegCount;
-            sb.Append(data_Length.ToString("X4"));
+            sb.Append(RegCount.ToString("X4"));
             byte[] tmp = IntStrToHexByte(sb.ToString());
             string crc = ByteArrayToCRC16(tmp);
             return ArrayCombine(tmp, IntStrToHexByte(crc));
@@ -655,7 +654,7 @@ namespace D224
             string[] reg = new string[li.Count];
             for (int j = 0; j <= li.Count - 1; j++)
             {
-                reg[j] = li[j].ToString();
+                reg[j] = li[j];
             }
             return reg;
         }
@@ -870,7 +869,7 @@ namespace D224
                 resultStr.Insert(0, toHexString((fdata[a] & 0xff), 2));
             }
 
-            return resultStr.ToString().ToString();
+            return resultStr.ToString();
 
         }
 
@@ -889,8 +888,8 @@ namespace D224
             for (int a = 0; a < 4; a++)
             {
                 // a = 0 takes digits 6 and 7, undoing FloatToIntString, so "3F800000" gives 1.0f.
-                int bflag = (3 - a) * 2;
-                fdata[a] = Convert.ToByte(data.Substring(bflag, 2), 16);
+                int offset = (3 - a) * 2;
+                fdata[a] = Convert.ToByte(data.Substring(offset, 2), 16);
             }
             return BitConverter.ToSingle(fdata, 0);
         }
@@ -929,10 +928,8 @@ namespace D224
         }
         public static float BytetoFloatByPoint(byte[] bResponse)
         {
-            float fl = 0;
             uint data = (uint)(bResponse[0] * 0x100 + bResponse[1] + 0x10000 * (bResponse[2] * 0x100 + bResponse[3]));
-            fl = BitConverter.ToSingle(BitConverter.GetBytes(data), 0);
-            return fl;
+            return BitConverter.ToSingle(BitConverter.GetBytes(data), 0);
         }
         #endregion
         #region 寄存器相关花样

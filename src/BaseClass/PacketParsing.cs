@@ -52,7 +52,7 @@ namespace D224.BaseClass
             byte[] returnvalue = System.Text.Encoding.ASCII.GetBytes(strTemp);
             return returnvalue;
         }
-        public string StringToASCIIByte(byte[] byteArray)
+        public string ASCIIByteToString(byte[] byteArray)
         {
             string strValue = System.Text.Encoding.ASCII.GetString(byteArray);
             return strValue;

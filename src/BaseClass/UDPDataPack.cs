@@ -17,31 +17,31 @@ namespace D224.BaseClass
         /// <returns></returns>
         public static string GetResultMsg(MODBUSRESULT ret)
         {
-            string rm_modbusResult = "";
+            string resultMsg = "";
             switch (ret)
             {
                 case MODBUSRESULT.DataAddrInvalid:		//数据地址无效
-                    rm_modbusResult = "数据地址无效"; break;
+                    resultMsg = "数据地址无效"; break;
                 case MODBUSRESULT.DataCheckFall:		//数据校验失败
-                    rm_modbusResult = "数据校验失败"; break;
+                    resultMsg = "数据校验失败"; break;
                 case MODBUSRESULT.DataFormatError:		//数据格式错误
-                    rm_modbusResult = "数据格式错误"; break;
+                    resultMsg = "数据格式错误"; break;
                 case MODBUSRESULT.DataValueInvalid:		//数据值无效
-                    rm_modbusResult = "数据值无效"; break;
+                    resultMsg = "数据值无效"; break;
                 case MODBUSRESULT.OK:					//正常
-                    rm_modbusResult = "正常"; break;
+                    resultMsg = "正常"; break;
                 case MODBUSRESULT.PortOpenFall:			//打开端口失败
-                    rm_modbusResult = "打开端口失败"; break;
+                    resultMsg = "打开端口失败"; break;
                 case MODBUSRESULT.Timeout:				//通讯超时
-                    rm_modbusResult = "通讯超时"; break;
+                    resultMsg = "通讯超时"; break;
                 case MODBUSRESULT.UnknownError:			//未知错误
-                    rm_modbusResult = "未知错误"; break;
+                    resultMsg = "未知错误"; break;
                 case MODBUSRESULT.UnknownFunCode:		//不知道的功能码
-                    rm_modbusResult = "不支持的功能码"; break;
+                    resultMsg = "不支持的功能码"; break;
                 default:
-                    rm_modbusResult = "未知错误"; break;
+                    resultMsg = "未知错误"; break;
             }
-            return rm_modbusResult;
+            return resultMsg;
         }
 
         /// <summary>
@@ -71,8 +71,7 @@ namespace D224.BaseClass
                 this.dataLength = dataLength;
                 this.remainder = remainder;
                 this.IsRequireReceiveCheck = true;
-                IPAddress costTaskIP = IPAddress.Parse(desip);
-                this.remoteip = new IPEndPoint(costTaskIP, port);
+                this.remoteip = new IPEndPoint(IPAddress.Parse(desip), port);
             }
 
             public byte[] ToArray()

@@ -131,8 +131,7 @@ namespace D224.BaseClass.Tool
                 if (!byte.TryParse(mHex.Substring(i, 2), System.Globalization.NumberStyles.HexNumber, null, out vBytes[i / 2]))
                     vBytes[i / 2] = 0;
             }
-            string m637065 = BitConverter.ToString(vBytes).Replace("-", "");
-            return m637065;
+            return BitConverter.ToString(vBytes).Replace("-", "");
         }
 
 
@@ -144,8 +143,6 @@ namespace D224.BaseClass.Tool
         /// </summary>
         public static string HexToASCII(string mHex)
         {
-            string ff= mHex.Trim();
-
             if (mHex.Length <= 0) return "";
             if (mHex.Length % 2 != 0)//奇数，尾巴添加0
             {
@@ -159,8 +156,7 @@ namespace D224.BaseClass.Tool
             //自定义编码  
             ASCIIEncoding asciiEncoding = new ASCIIEncoding();
             //将16进制转为字节数组  
-            byte[] buff = new byte[cBuff.Length];
-            buff = asciiEncoding.GetBytes(cBuff);
+            byte[] buff = asciiEncoding.GetBytes(cBuff);
 
             mHex = asciiEncoding.GetString(buff);
             return mHex;
@@ -269,11 +265,10 @@ namespace D224.BaseClass.Tool
             char[] charstr = new char[str.Length];         //实例化字符数组为字符串数组的长度.      
             for (int i = 0; i < charstr.Length; i++)        //通过循环把字符串数组的值赋到字符数组
             {
-                int H5 = Convert.ToInt32(str[i]);    //进行强制类型转换由字符串到int类型. 
-                charstr[i] = Convert.ToChar(H5);     //由int类型转换到char类型     
+                int code = Convert.ToInt32(str[i]);    //进行强制类型转换由字符串到int类型. 
+                charstr[i] = Convert.ToChar(code);     //由int类型转换到char类型     
             }
-            string H2 = new string(charstr);    //例化string类型，并把值赋到string类型中的H2里       
-            return H2;
+            return new string(charstr);    //例化string类型并返回
         }
 
         /// <summary>
@@ -401,9 +396,7 @@ namespace D224.BaseClass.Tool
         public static byte[] strToToHexByte1(string hexString)
         {
             hexString = hexString.Replace(" ", "");
-            byte[] returnBytes = new byte[hexString.Length];
-            returnBytes = Encoding.Default.GetBytes(hexString);
-            return returnBytes;
+            return Encoding.Default.GetBytes(hexString);
         }
 
 
