@@ -306,8 +306,7 @@ namespace D224.BaseClass
             }
             // Receive blocks until a datagram arrives, then replaces point with the sender's
             // endpoint.
-            byte[] buff = m_UdpBaseClient.Receive(ref point);
-            return buff;
+            return m_UdpBaseClient.Receive(ref point);
         }
 
         public string GetLocalIP()
@@ -565,9 +564,7 @@ namespace D224.BaseClass
         {
             // Convert.ToInt32 reads the text as decimal, so "0010" gives 10 and "000A" throws
             // FormatException.
-            int str =-1;
-            str =Convert.ToInt32(hexString);
-            return str;
+            return Convert.ToInt32(hexString);
         }
         /// <summary>
         /// 将HexString转为16进制
@@ -576,11 +573,9 @@ namespace D224.BaseClass
         /// <returns></returns>
         public int HexStringToInt1(string hexString)
         {
-            int str = -1;
             // AllowHexSpecifier reads the text as hex: "0010" gives 16 and "000A" gives 10. A "0x"
             // prefix is not accepted.
-            str=Int32.Parse(hexString,System.Globalization.NumberStyles.AllowHexSpecifier);
-            return str;
+            return Int32.Parse(hexString,System.Globalization.NumberStyles.AllowHexSpecifier);
         }
         /// <summary>
         /// 这个是设置大端接受的UDP数据
@@ -768,11 +763,11 @@ namespace D224.BaseClass
                 // Here content is hex text; for example, "0A0B" becomes two bytes and a 9-byte
                 // frame. The decoded byte count must not exceed comm.len. The last byte of
                 // byteReturn is forced to 0x2A whatever the copy left there.
-                Byte[] RecvBytess = EncodingTool.strToToHexByte(comm.content);
-                byteReturn = new byte[RecvBytess.Length + 7];
-                for (int i = 0; i < RecvBytess.Length; i++)
+                Byte[] hexBytes = EncodingTool.strToToHexByte(comm.content);
+                byteReturn = new byte[hexBytes.Length + 7];
+                for (int i = 0; i < hexBytes.Length; i++)
                 {
-                    RecvBytes[i + 6] = RecvBytess[i];                   //RecvBytes是server的实际包长度
+                    RecvBytes[i + 6] = hexBytes[i];                   //RecvBytes是server的实际包长度
                 }
                 for (int i = 0; i < byteReturn.Length; i++)
                 {
@@ -881,14 +876,12 @@ namespace D224.BaseClass
             {
                 comm.len = packetlength;
             }
-            Byte[] bytes = SetUDPData(comm,nTimes);
-            return bytes;
+            return SetUDPData(comm,nTimes);
         }
 
         public string GetPacketHex(string HexString, FuncCode code, string strAdress)
         {
-            string strResult = GetUDPData(HexString, 400, code, strAdress);
-            return strResult;
+            return GetUDPData(HexString, COMMSTRUCT.PACKETLENGTH, code, strAdress);
         }
     }
 }

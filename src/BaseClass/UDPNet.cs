@@ -145,11 +145,11 @@ namespace D224.BaseClass
         /// <summary>
         /// 设置发送端口
         /// </summary>
-        public void SetSendPoint(string m_sAddress = "192.168.1.255", int m_nPort = 9425)
+        public void SetSendPoint(string sAddress = "192.168.1.255", int nPort = COMMSTRUCT.DEFAULT_UDP_PORT)
         {
             // Both endpoints use the same port; IPAddress.Parse throws on a malformed address.
-            m_SendPoint = new IPEndPoint(IPAddress.Parse(m_sAddress), m_nPort);
-            m_RevPoint = new IPEndPoint(IPAddress.Parse(m_IpRevPoint), m_nPort);
+            m_SendPoint = new IPEndPoint(IPAddress.Parse(sAddress), nPort);
+            m_RevPoint = new IPEndPoint(IPAddress.Parse(m_IpRevPoint), nPort);
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace D224.BaseClass
         /// </summary>
         /// <param name="strSendData"></param>
         /// <returns></returns>
-        public bool batching(string strSendData, int byteNum = 400)
+        public bool batching(string strSendData, int byteNum = BYTENUM)
         {
             // For 1000 characters and byteNum 400, totalLogth is 2 and nLeftBytes is 200, giving
             // frames of 400, 400 and then 200.
@@ -308,19 +308,16 @@ namespace D224.BaseClass
             {
                 if (nLeftBytes == 0)
                 {
-                    strFrame = string.Empty;
                     strFrame = strSendData.Substring(i * byteNum, byteNum);
                     Send(strFrame);
                 }
                 else
                 {
-                    strFrame = string.Empty;
                     strFrame = strSendData.Substring(i * byteNum, byteNum);
                     Send(strFrame);
                     // The remainder frame is sent once, right after the last full frame.
                     if (totalLogth - 1 == i)
                     {
-                        strFrame = string.Empty;
                         strFrame = strSendData.Substring((i + 1) * byteNum, nLeftBytes);
                         Send(strFrame);
                     }
@@ -412,7 +409,7 @@ namespace D224.BaseClass
                 string strHostIp = GetLocalIP();
                 // Only replies longer than two characters that contain '#' are treated as device
                 // announcements.
-                if (m_RcvResult.ToString().Trim().Length > 2 && m_RcvResult.Contains("#")) 
+                if (m_RcvResult.Trim().Length > 2 && m_RcvResult.Contains("#")) 
                 {
                     //新添加一条数据
                     try
