@@ -13,7 +13,7 @@ namespace D224
     /// </summary>
     public class MainFrm : System.Windows.Forms.Form
     {
-        #region //Part 1 -- Work member
+        #region //Work member
         /// <summary>
         /// 当前语言 (the chosen language)
         /// </summary>

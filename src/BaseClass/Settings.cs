@@ -23,14 +23,14 @@ namespace D224.BaseClass
         public string m_strDebugDataFileName = System.AppDomain.CurrentDomain.BaseDirectory+"Log.ini";
         public bool Load()
         {
-            string m_sFileName1 = System.AppDomain.CurrentDomain.BaseDirectory + m_sFileName;
+            string sFilePath = System.AppDomain.CurrentDomain.BaseDirectory + m_sFileName;
             string strTemp ,strReturn;
             //是否允许登录密码
             try
             {
                 // Load returns false at the first failure. Fields read before the failure keep
                 // their new values, and the rest keep what they held.
-                strReturn = INIHelper.Read("Land", "LandPassword", m_sFileName1);
+                strReturn = INIHelper.Read("Land", "LandPassword", sFilePath);
                 m_LandPassword = strReturn;
             }
             catch (Exception)
@@ -44,27 +44,27 @@ namespace D224.BaseClass
                 {
                     //com
                     strTemp = string.Format("ComPort{0}", i);
-                    strReturn = INIHelper.Read("Serial", strTemp, m_sFileName1);
+                    strReturn = INIHelper.Read("Serial", strTemp, sFilePath);
                     m_nComPortNum[i] = strReturn;
 
                     strTemp = string.Format("BaudRate{0}", i);
-                    strReturn = INIHelper.Read("Serial", strTemp, m_sFileName1);
+                    strReturn = INIHelper.Read("Serial", strTemp, sFilePath);
                     m_nBaudRate[i] = strReturn;
 
                     strTemp = string.Format("DataBits{0}", i);
-                    strReturn = INIHelper.Read("Serial", strTemp, m_sFileName1);
+                    strReturn = INIHelper.Read("Serial", strTemp, sFilePath);
                     m_nDataBits[i] = strReturn;
 
                     strTemp = string.Format("StopBits{0}", i);
-                    strReturn = INIHelper.Read("Serial", strTemp, m_sFileName1);
+                    strReturn = INIHelper.Read("Serial", strTemp, sFilePath);
                     m_fStopBits[i] = strReturn;
 
                     strTemp = string.Format("Parity{0}", i);
-                    strReturn = INIHelper.Read("Serial", strTemp, m_sFileName1);
+                    strReturn = INIHelper.Read("Serial", strTemp, sFilePath);
                     m_nParity[i] = strReturn;
 
                     strTemp = string.Format("FlowControl{0}", i);
-                    strReturn = INIHelper.Read("Serial", strTemp, m_sFileName1);
+                    strReturn = INIHelper.Read("Serial", strTemp, sFilePath);
                     m_nFlowControl[i] = strReturn;
                 }
                 catch (Exception)
@@ -76,11 +76,11 @@ namespace D224.BaseClass
             //网口
             try
             {
-                strReturn = INIHelper.Read("Net", "PackLength", m_sFileName1);
+                strReturn = INIHelper.Read("Net", "PackLength", sFilePath);
                 // Both values must parse as integers. If PackInterval fails, PackLength has
                 // already been updated.
                 m_nPackLength = Convert.ToInt32(strReturn);
-                strReturn = INIHelper.Read("Net", "PackInterval", m_sFileName1);
+                strReturn = INIHelper.Read("Net", "PackInterval", sFilePath);
                 m_nPackInterval = Convert.ToInt32(strReturn);
             }
             catch (Exception)
@@ -92,14 +92,14 @@ namespace D224.BaseClass
         }
         public bool  Save()
         {
-            string m_sFileName1 = System.AppDomain.CurrentDomain.BaseDirectory +  m_sFileName;
+            string sFilePath = System.AppDomain.CurrentDomain.BaseDirectory +  m_sFileName;
             string strTemp;
 
             //是否允许登录密码
 
             try
             {
-                INIHelper.Write("Land", "LandPassword", m_LandPassword, m_sFileName1);
+                INIHelper.Write("Land", "LandPassword", m_LandPassword, sFilePath);
             }
             catch (Exception)
             {
@@ -115,22 +115,22 @@ namespace D224.BaseClass
                     // The serial arrays start out holding nulls. Calling Save before they are
                     // filled throws at port 0 and returns false, after the password has already
                     // been written.
-                    INIHelper.Write("Serial", strTemp, m_nComPortNum[i].ToString(), m_sFileName1);
+                    INIHelper.Write("Serial", strTemp, m_nComPortNum[i].ToString(), sFilePath);
 
                     strTemp = string.Format("BaudRate{0}", i);
-                    INIHelper.Write("Serial", strTemp, m_nBaudRate[i].ToString(), m_sFileName1);
+                    INIHelper.Write("Serial", strTemp, m_nBaudRate[i].ToString(), sFilePath);
 
                     strTemp = string.Format("DataBits{0}", i);
-                    INIHelper.Write("Serial", strTemp, m_nDataBits[i].ToString(), m_sFileName1);
+                    INIHelper.Write("Serial", strTemp, m_nDataBits[i].ToString(), sFilePath);
 
                     strTemp = string.Format("StopBits{0}", i);
-                    INIHelper.Write("Serial", strTemp, m_fStopBits[i].ToString(), m_sFileName1);
+                    INIHelper.Write("Serial", strTemp, m_fStopBits[i].ToString(), sFilePath);
 
                     strTemp = string.Format("Parity{0}", i);
-                    INIHelper.Write("Serial", strTemp, m_nParity[i].ToString(), m_sFileName1);
+                    INIHelper.Write("Serial", strTemp, m_nParity[i].ToString(), sFilePath);
 
                     strTemp = string.Format("FlowControl{0}", i);
-                    INIHelper.Write("Serial", strTemp, m_nFlowControl[i].ToString(), m_sFileName1);
+                    INIHelper.Write("Serial", strTemp, m_nFlowControl[i].ToString(), sFilePath);
                 }
                 catch (Exception)
                 {
@@ -144,8 +144,8 @@ namespace D224.BaseClass
 
 
                 // Reached only if every serial entry was written.
-                INIHelper.Write("Net", "PackLength", m_nPackLength.ToString(), m_sFileName1);
-                INIHelper.Write("Net", "PackInterval", m_nPackInterval.ToString(), m_sFileName1);
+                INIHelper.Write("Net", "PackLength", m_nPackLength.ToString(), sFilePath);
+                INIHelper.Write("Net", "PackInterval", m_nPackInterval.ToString(), sFilePath);
             }
             catch (Exception)
             {

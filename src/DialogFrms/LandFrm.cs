@@ -9,7 +9,7 @@ namespace D224.DialogFrms
     /// </summary>
     public class LandFrm :  System.Windows.Forms.Form
     {
-        #region //Part 1 -- Work member
+        #region //Work member
 
 
         
@@ -82,9 +82,9 @@ namespace D224.DialogFrms
                 if (testLandPassword.Text.Length > 0)
                 {
                     btnLandOK.Enabled = false;
-                    string[] m_CurrentDevice = MainFrm.strCurDevice.Split(new Char[] { ':' });
-                    string ip = m_CurrentDevice[0];
-                    string port = m_CurrentDevice[1];                    
+                    string[] strDevice = MainFrm.strCurDevice.Split(new Char[] { ':' });
+                    string ip = strDevice[0];
+                    string port = strDevice[1];                    
                     byte[] udpbroadcast = MainFrm.m_UdpNetClient.SetPacketHexStringData(FuncCode.SendData,
                          "0001",
                         testLandPassword.Text,
